@@ -1,0 +1,9 @@
+using Newtonsoft.Json;
+namespace pridelia.Models.Frontpage
+{
+    public class CalendarItem
+    {
+        [JsonProperty("title")]
+        public string Title { get; set; }
+    }
+}
