@@ -21,7 +21,7 @@ namespace pridelia
     {
 
         bool pageLoaded = false;
-        private int page = 1;
+        private int page = 0;
 
         SchoolUser suser = null;
         String etype = null;

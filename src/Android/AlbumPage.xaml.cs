@@ -49,7 +49,7 @@ namespace pridelia
                 {
                     if (ErrorHandling.CheckConnectivity(albumRecord.Content == null))
                     {
-                        string Url = suser.ApiUrl(API.GET_ALBUM_IMAGES, albumBean.Id.ToString(), "");
+                        string Url = suser.ApiUrl(API.ALBUM, albumBean.Id.ToString(), "");
                         HttpClient meownaClient = new HttpClient();
                         albumBean.Content = await meownaClient.GetStringAsync(Url);
                         DatabaseHelper.UpdateAlbumCache(suser, albumBean);

@@ -5,7 +5,6 @@ using pridelia.Models.Api;
 using pridelia.Models.UserInterface;
 using pridelia.Models.Users;
 using pridelia.Security;
-using pridelia.UserInterface;
 using System;
 using System.Collections.Generic;
 using System.Net;

@@ -1,10 +1,5 @@
 using pridelia.Helper;
-using pridelia.Models.Calendar;
-using pridelia.Models.Messages;
-using pridelia.Models.News;
 using pridelia.Models.Report;
-using pridelia.Models.Reports;
-using pridelia.Models.Schools;
 using pridelia.Models.Users;
 using pridelia.Security;
 

@@ -6,7 +6,6 @@ using pridelia.Helper;
 using pridelia.Models;
 using pridelia.Models.Api;
 using pridelia.Models.Frontpage;
-using pridelia.Models.Messages;
 using pridelia.Models.Pictures;
 using pridelia.Models.Users;
 using pridelia.Models.UserInterface;

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using pridelia.Helper;
-using pridelia.Models.Reports;
 using System.Collections.Generic;
 
 namespace pridelia.Models.Report

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Plugin.IconEntry;
 
 using pridelia.Models;
 using pridelia.Models.Frontpage;

@@ -23,7 +23,7 @@ namespace pridelia
         ReportBean report;
         KarbargBean karbarg;
 
-        public ReportPage(SchoolUser user, ReportBean report, KarbargBean karbarg)
+        public ReportPage(SchoolUser user, ReportBean report, KarbargBean karbarg = null)
         {
             InitializeComponent();
 
@@ -80,7 +80,7 @@ namespace pridelia
                 Setting setting = karbarg == null ? DatabaseHelper.LoadReportCache(report) : DatabaseHelper.LoadKarbargCache(karbarg);
                 string source = "";
 
-                if (setting == null || setting.ModificationTime != report.WriteTime)
+                if (setting == null || setting.ModificationTime != (karbarg == null ? report.WriteTime : karbarg.WriteTime))
                 {
                     if (ErrorHandling.CheckConnectivity(setting == null))
                     {

@@ -11,7 +11,7 @@ namespace pridelia.Exception
 {
     public static class ErrorHandling
     {
-        public static async Task HandleException(Page page, System.Exception ex, PagePopMode returnMode)
+        public static async Task HandleException(Page page, System.Exception ex, PagePopMode returnMode = PagePopMode.NONE)
         {
             if (ex is PelnerelCommonException)
             {
@@ -42,7 +42,7 @@ namespace pridelia.Exception
             }
         }
 
-        public static bool CheckConnectivity(bool throwException)
+        public static bool CheckConnectivity(bool throwException = true)
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {

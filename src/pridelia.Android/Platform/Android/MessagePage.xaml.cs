@@ -1,5 +1,3 @@
-using Android.App;
-using Android.Content.PM;
 using pridelia.Models.Message;
 using System;
 using Xamarin.Forms;

@@ -1,18 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Android.OS;
-using Android.Content;
-using Android.Media;
-using Android.Webkit;
 using Xamarin.Forms;
 using Xamarin.Essentials;
 using Newtonsoft.Json;
-using Android.Graphics;
-using Android.Content.Res;
 using System.IO.Compression;
 using System.Security.Principal;
-using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
-using Java.Net;
 using LabelHtml.Forms.Plugin.Abstractions;
 using Application = Xamarin.Forms.Application;
 using Button = Xamarin.Forms.Button;
@@ -142,66 +134,36 @@ namespace pridelia
             };
             schoolNews.ItemSelected += SchoolNews_ItemSelected;
             schoolNews.Header = CreateListHeader("خبرهای مجموعه");
-            schoolNews.ItemTemplate = CreateTemplate(template => new SchoolNewsTemplate
-            {
-                parentValues = new object[] { template, schoolNews, newsLayout, body, rootGrid, this },
-                root = this
-            }.LoadDataTemplate);
             schoolNews.Footer = CreateListFooter();
             newsLayout.Children.Add(schoolNews);
 
             quranNews = new ListView { StyleId = "quranNews", IsVisible = false, HeightRequest = 1000 };
             quranNews.ItemSelected += ExternalNews_ItemSelected;
             quranNews.Header = CreateListHeader("خبرهای قرآنی");
-            quranNews.ItemTemplate = CreateTemplate(template => new QuranNewsTemplate
-            {
-                parentValues = new object[] { template, quranNews, newsLayout, body, rootGrid, this },
-                root = this
-            }.LoadDataTemplate);
             quranNews.Footer = CreateListFooter();
             newsLayout.Children.Add(quranNews);
 
             eduNews = new ListView { StyleId = "eduNews", IsVisible = false, HeightRequest = 1000 };
             eduNews.ItemSelected += ExternalNews_ItemSelected;
             eduNews.Header = CreateListHeader("خبرهای آموزش و پرورش");
-            eduNews.ItemTemplate = CreateTemplate(template => new EduNewsTemplate
-            {
-                parentValues = new object[] { template, eduNews, newsLayout, body, rootGrid, this },
-                root = this
-            }.LoadDataTemplate);
             eduNews.Footer = CreateListFooter();
             newsLayout.Children.Add(eduNews);
 
             sportNews = new ListView { StyleId = "sportNews", IsVisible = false, HeightRequest = 1000 };
             sportNews.ItemSelected += ExternalNews_ItemSelected;
             sportNews.Header = CreateListHeader("خبرهای ورزشی");
-            sportNews.ItemTemplate = CreateTemplate(template => new SportNewsTemplate
-            {
-                parentValues = new object[] { template, sportNews, newsLayout, body, rootGrid, this },
-                root = this
-            }.LoadDataTemplate);
             sportNews.Footer = CreateListFooter();
             newsLayout.Children.Add(sportNews);
 
             kidNews = new ListView { StyleId = "kidNews", IsVisible = false, HeightRequest = 1000 };
             kidNews.ItemSelected += ExternalNews_ItemSelected;
             kidNews.Header = CreateListHeader("خبرهای کودک و نوجوان");
-            kidNews.ItemTemplate = CreateTemplate(template => new KidNewsTemplate
-            {
-                parentValues = new object[] { template, kidNews, newsLayout, body, rootGrid, this },
-                root = this
-            }.LoadDataTemplate);
             kidNews.Footer = CreateListFooter();
             newsLayout.Children.Add(kidNews);
 
             itNews = new ListView { StyleId = "itNews", IsVisible = false, HeightRequest = 1000 };
             itNews.ItemSelected += ExternalNews_ItemSelected;
             itNews.Header = CreateListHeader("خبرهای فناوری");
-            itNews.ItemTemplate = CreateTemplate(template => new ItNewsTemplate
-            {
-                parentValues = new object[] { template, itNews, newsLayout, body, rootGrid, this },
-                root = this
-            }.LoadDataTemplate);
             itNews.Footer = CreateListFooter();
             newsLayout.Children.Add(itNews);
 
@@ -298,11 +260,6 @@ namespace pridelia
             albumsView.Refreshing += AlbumsView_Refreshing;
             albumsView.ItemSelected += Albums_ItemSelected;
             albumsView.Header = CreateListHeader("آلبوم تصاوير");
-            albumsView.ItemTemplate = CreateTemplate(template => new AlbumsTemplate
-            {
-                parentValues = new object[] { template, albumsView, body, rootGrid, this },
-                root = this
-            }.LoadDataTemplate);
             albumsView.Footer = CreateListFooter();
             body.Children.Add(albumsView);
 
@@ -420,6 +377,8 @@ namespace pridelia
 
             rootGrid.Children.Add(footermenu);
 
+            LoadItemTemplates();
+
             Content = rootGrid;
         }
 
@@ -431,13 +390,6 @@ namespace pridelia
         private Label CreateListFooter()
         {
             return new Label { Style = FindResource<Style>("ListFooterLabel") };
-        }
-
-        private static DataTemplate CreateTemplate(Func<DataTemplate, Func<object>> loader)
-        {
-            var template = new DataTemplate();
-            ((Xamarin.Forms.Internals.IDataTemplate)template).LoadTemplate = loader(template);
-            return template;
         }
 
         private T FindResource<T>(string key)

@@ -1,11 +1,9 @@
-using Java.Net;
 using Plugin.DownloadManager;
 using Plugin.DownloadManager.Abstractions;
 using pridelia.Exception;
 using pridelia.Helper;
 using pridelia.Models;
 using pridelia.Models.Api;
-using pridelia.Models.Common;
 using pridelia.Models.Frontpage;
 using pridelia.Models.Pictures;
 using pridelia.Models.Resaneh;

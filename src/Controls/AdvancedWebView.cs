@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace pridelia.Controls
+{
+    public class AdvancedWebView : WebView
+    {
+    }
+}

@@ -1,0 +1,28 @@
+namespace pridelia.Models.Api
+{
+    public enum ApiLoadedList
+    {
+        TODAY,
+        TODAYNEWS,
+        TODAYALBUMS,
+        NEWS,
+        ALBUMS,
+        MESSAGES,
+        KARBARGS,
+        NOEXERCISES,
+        EXAMS,
+        VOTES,
+        ABSENCES,
+        LATENESSES,
+        DISORDERS,
+        CLASSOUTESTS,
+        APPLAUSES,
+        YREPORTS,
+        MREPORTS,
+        MTREPORTS,
+        PREPORTS,
+        PTREPORTS,
+        DREPORTS,
+        PDREPORTS
+    }
+}

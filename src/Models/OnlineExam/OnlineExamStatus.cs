@@ -1,0 +1,10 @@
+namespace pridelia.Models.OnlineExam
+{
+    public enum OnlineExamStatus
+    {
+        ACTIVE,
+        PASSED,
+        BEEN_ANSWERED,
+        AVAILABLE_ANSWER
+    }
+}

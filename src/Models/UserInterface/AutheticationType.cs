@@ -1,0 +1,9 @@
+namespace pridelia.Models.UserInterface
+{
+    public enum AutheticationType
+    {
+        UNKNOWN,
+        AUTHENTICATED,
+        NOT_AUTHENTICATED
+    }
+}

@@ -1,0 +1,9 @@
+namespace pridelia.Models.UserInterface
+{
+    public enum PagePopMode
+    {
+        NONE,
+        NORMAL,
+        MODAL
+    }
+}
