@@ -54,6 +54,10 @@ namespace pridelia
                         albumBean.Content = await meownaClient.GetStringAsync(Url);
                         DatabaseHelper.UpdateAlbumCache(suser, albumBean);
                     }
+                    else
+                    {
+                        albumBean.Content = albumRecord.Content;
+                    }
                 }
                 else
                 {

@@ -17,7 +17,7 @@ namespace pridelia.Security
 
             for (int i = 0; i < len; i++)
             {
-                byte bcoef = (byte)(Math.Round(ran.NextDouble() * 54) + 18);
+                byte bcoef = (byte)Math.Min(Math.Round(ran.NextDouble() * 54) + 18, 255 - textChars[i]);
                 char ch = textChars[i];
                 msgEnc[i] = (byte)((ch + bcoef));
                 coefs[i] = bcoef;
@@ -47,7 +47,7 @@ namespace pridelia.Security
             Random ran = new Random();
             for (int i = 0; i < len; i++)
             {
-                int coef = ran.Next(68, 122);
+                int coef = Math.Min(ran.Next(68, 122), 255 - textChar[i]);
                 msgEnc[i] = Convert.ToByte(textChar[i]);
                 coefs[i] = (byte)coef;
                 msgEnc[i] += coefs[i];

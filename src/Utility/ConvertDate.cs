@@ -101,9 +101,9 @@ namespace pridelia.Utility
             int year = Convert.ToInt32(tmpYear);
 
             if (month > 6)
-                EDUYear = year.ToString() + (year + 1).ToString();
+                EDUYear = year.ToString("00") + ((year + 1) % 100).ToString("00");
             else
-                EDUYear = (year - 1).ToString() + year.ToString();
+                EDUYear = ((year + 99) % 100).ToString("00") + year.ToString("00");
 
             return EDUYear;
         }
@@ -116,7 +116,7 @@ namespace pridelia.Utility
             int year = Convert.ToInt32(currentEduYear.Substring(0, 2));
             int month = Convert.ToInt32(currentEduYear.Substring(2, 2));
 
-            return (year + 1).ToString() + (month + 1).ToString();
+            return ((year + 1) % 100).ToString("00") + ((month + 1) % 100).ToString("00");
         }
         public static string EDUStartDate()
         {

@@ -67,7 +67,7 @@ namespace pridelia
             {
                 HttpClient client = new HttpClient();
 
-                String url = StaticData.AuthenticationUrl(suser);
+                String[] url = StaticData.AuthenticationUrl(suser).Split('?');
 
                 activityIndicator.IsRunning = true;
                 activityIndicator.IsVisible = true;
@@ -78,7 +78,8 @@ namespace pridelia
                     throw new PelnerelCommonException(StaticData.INTERNET_CONNECTION_ERROR);
                 }
 
-                response = await client.GetStringAsync(url);
+                HttpResponseMessage answer = await client.PostAsync(url[0], new StringContent(url[1], System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));
+                response = await answer.EnsureSuccessStatusCode().Content.ReadAsStringAsync();
 
                 if (String.IsNullOrWhiteSpace(response))
                 {
@@ -110,6 +111,10 @@ namespace pridelia
                 Database.InitializeDatabase();
 
                 FrontPage frontpage = DatabaseHelper.LoadFrontpageCache();
+                if (frontpage == null)
+                {
+                    return;
+                }
 
                 // موارد تغذیه شده از فایل آخرین بروزرسانی اپ
 

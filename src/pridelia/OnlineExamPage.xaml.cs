@@ -87,9 +87,9 @@ namespace pridelia
         {
             System.Text.StringBuilder html = new System.Text.StringBuilder();
             html.Append("<!DOCTYPE html><html>");
-            html.Append("<head><link href='http://resources.example/PrideLia/themes_v1_15/Theme1001/FStyle.css' type='text/css' rel='stylesheet' />");
-            html.Append("<script type='text/javascript' src='http://resources.example/Pridelia/Scripts/V2_0/angular-data.js'></script>");
-            html.Append("<script type='text/javascript' src='http://resources.example/PrideLia/Scripts/V1_0/app_V2.min.js'></script>");
+            html.Append("<head><link href='https://resources.example/PrideLia/themes_v1_15/Theme1001/FStyle.css' type='text/css' rel='stylesheet' />");
+            html.Append("<script type='text/javascript' src='https://resources.example/Pridelia/Scripts/V2_0/angular-data.js'></script>");
+            html.Append("<script type='text/javascript' src='https://resources.example/PrideLia/Scripts/V1_0/app_V2.min.js'></script>");
             html.Append("<style>@media only screen and (max-width :768px){#answerDiv,#questionDiv{width:100%;display:block}#Wrapper{-webkit-flex-direction:column;display:flex;flex-direction:column;width:100%}#answerDiv{max-width:100%;order:1}#questionDiv{order:2}}</style>");
             html.Append("</head>");
             html.Append("<body ng-app='mobileApp' ng-controller='AppExamController' class='pageBody'>");

@@ -20,7 +20,7 @@ namespace Droid
                     try
                     {
                         if (!screen.Do(line))
-                            Console.WriteLine("commands: type NAME TEXT | tap NAME-or-TEXT [N] | select LIST N | refresh LIST | action LIST N TEXT | back | quit");
+                            Console.WriteLine("commands: type NAME TEXT | tap NAME-or-TEXT [N] | select LIST N | refresh LIST | action LIST N TEXT | back | airplane on|off | quit");
                     }
                     catch (Exception ex) when (ex is System.Collections.Generic.KeyNotFoundException || ex is InvalidOperationException || ex is ArgumentOutOfRangeException || ex is FormatException || ex is IndexOutOfRangeException)
                     {

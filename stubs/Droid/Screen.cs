@@ -47,6 +47,9 @@ namespace Droid
                 case "back":
                     action = Back;
                     break;
+                case "airplane":
+                    action = () => Xamarin.Essentials.Connectivity.AirplaneMode = rest == "on";
+                    break;
             }
             if (action == null)
                 return false;

@@ -59,7 +59,7 @@ public class SchoolServer
         var request = context.Request;
         string path = request.Path.Value;
         var form = request.HasFormContentType ? await request.ReadFormAsync() : null;
-        Func<string, string> param = name => request.Query.ContainsKey(name) ? (string)request.Query[name] : form?[name].ToString();
+        Func<string, string> param = name => request.Query.ContainsKey(name) ? (string)request.Query[name] : form == null ? null : (string)form[name];
         string url = $"http://{request.Host.Host}{path}";
         var school = Schools.FirstOrDefault(s => url.StartsWith((string)s["url"] + "/"));
         string local = school == null ? null : url.Substring(((string)school["url"]).Length + 1);

@@ -15,7 +15,10 @@ namespace Xamarin.Essentials
 
     public static class Connectivity
     {
-        public static NetworkAccess NetworkAccess => NetworkInterface.GetIsNetworkAvailable() ? NetworkAccess.Internet : NetworkAccess.None;
+        /// <summary>The phone's airplane mode: stubs/Droid's "airplane on|off" switches it.</summary>
+        public static bool AirplaneMode { get; set; }
+
+        public static NetworkAccess NetworkAccess => !AirplaneMode && NetworkInterface.GetIsNetworkAvailable() ? NetworkAccess.Internet : NetworkAccess.None;
     }
 
     public static class DeviceInfo

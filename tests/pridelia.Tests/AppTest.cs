@@ -29,6 +29,7 @@ namespace pridelia.Tests
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", home);
             Session.Restart("\n");
+            Xamarin.Essentials.Connectivity.AirplaneMode = false;
             Host.TakeReports();
             StartServer(data => { });
         }

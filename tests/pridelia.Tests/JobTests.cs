@@ -24,6 +24,11 @@ namespace pridelia.Tests
             Restart();
             Assert.IsType<MainPage>(Screen.Page);
             Assert.Contains("دبستان نمونه پرديس", Do("tap username.png"));
+
+            Database.Delete<Setting>(Models.Api.API.FRONTPAGE.ToString());
+            StopServer();
+            Restart();
+            Assert.IsType<MainPage>(Screen.Page);
         }
 
         [Fact]
@@ -87,7 +92,13 @@ namespace pridelia.Tests
             Assert.Contains("جشن علم در سالن مدرسه برگزار شد", Do("tap fnews", "select schoolNews 0"));
             Do("back");
             StopServer();
-            Assert.Contains("جشن علم در سالن مدرسه برگزار شد", Do("select schoolNews 0"));
+            string shown = Do("select schoolNews 0");
+            Assert.Contains("جشن علم در سالن مدرسه برگزار شد", shown);
+            Assert.DoesNotContain("src='http://", shown);
+
+            StartServer(data => data["schools"][0]["news"][0]["writeTime"] = 1700000300);
+            Restart();
+            Assert.Contains("جشن علم در سالن مدرسه برگزار شد", Do("tap fnews", "airplane on", "select schoolNews 0"));
         }
 
         [Fact]
@@ -114,6 +125,8 @@ namespace pridelia.Tests
         [Fact]
         public void ReportsOfATypeAndDailyReportsByMonth()
         {
+            StartServer(data => ((JArray)data.SelectToken("schools[0].users[0].karbargs")).Add(JObject.Parse(
+                "{'month':'آبان','monthNum':8,'reports':[{'date':'1404/08/06','day':'سه شنبه','dayNum':6,'writeTime':1700000900,'file':'k806b','all':'0','html':'سال بعد'}]}")));
             Login();
             Assert.Contains("کارنامه R مهر", Do("tap گزارشهای سالانه"));
             Assert.Contains("<h1>کارنامه R</h1>", Do("tap کارنامه R مهر"));
@@ -125,7 +138,12 @@ namespace pridelia.Tests
             Assert.Contains("سه شنبه 6 آبان", Do("tap آبان"));
             Assert.Contains("گزارش روز 6 آبان", Do("tap سه شنبه 6 آبان"));
             Do("back");
+            Assert.IsType<KarbargsPage>(Screen.Page);
             Assert.Contains("گزارش روز 6 آبان", Do("tap سه شنبه 6 آبان"));
+
+            StartServer(data => data.SelectToken("schools[0].users[0].karbargs[1].reports[1]")["writeTime"] = 1700000700);
+            Restart();
+            Assert.Contains("گزارش روز 6 آبان", Do("tap گزارشهای روزانه", "airplane on", "tap آبان", "tap سه شنبه 6 آبان"));
         }
 
         [Fact]
@@ -139,7 +157,9 @@ namespace pridelia.Tests
             var exams = ((ListView)Screen.Find("exams")).ItemsSource.Cast<OnlineExamsBean>().ToList();
             Assert.Equal(new[] { "شروع", "غيرفعال", "مشاهده", "مشاهده" }, exams.Select(e => e.Command));
             Assert.Equal(new[] { "#bce467", "#f4b7c0", "#92c4e5", "#92c4e5" }, exams.Select(e => e.CommandColor));
-            Assert.Contains("{&#34;title&#34;:&#34;آزمون رياضی فصل 3&#34;", Do("tap شروع"));
+            string shown = Do("tap شروع");
+            Assert.Contains("{&#34;title&#34;:&#34;آزمون رياضی فصل 3&#34;", shown);
+            Assert.DoesNotContain("src='http://", shown);
             Do("back", "back");
 
             Assert.Contains("- غيبت غيرموجه | 1403/08/01", Do("tap غيبت"));

@@ -5,6 +5,7 @@ using pridelia.Helper;
 using pridelia.Models.Api;
 using pridelia.Models.Users;
 using pridelia.Security;
+using pridelia.Utility;
 using Xamarin.Forms;
 using Xunit;
 
@@ -31,6 +32,31 @@ namespace pridelia.Tests
             Assert.StartsWith("501;s1001;S;", EncDec.PostDecrypt(user.Token, false));
             Assert.Equal("Pass1234", EncDec.PostDecrypt(EncDec.PreEncrypt("Pass1234", false), false));
             Assert.Equal("Pass1234", EncDec.PostDecrypt(EncDec.PreEncrypt("Pass1234", true), true));
+            Assert.Equal("Café ÿ", EncDec.PostDecrypt(EncDec.PreEncrypt("Café ÿ"), false));
+            Assert.Equal("Café ÿ", EncDec.PostDecrypt(EncDec.PreEncrypt("Café ÿ", true), true));
+        }
+
+        [Fact]
+        public void EducationYearCodesKeepTwoDigits()
+        {
+            Assert.Equal("0304", ConvertDate.currentEduYear("1403/08/01"));
+            Assert.Equal("9900", ConvertDate.currentEduYear("1400/02/01"));
+            Assert.Equal("0405", ConvertDate.nextEDUYear("0304"));
+        }
+
+        [Fact]
+        public void LoadFlagsResetTheirOwnCounters()
+        {
+            Session.SetCounters(null);
+            Session.MessagesLoaded = true;
+
+            var counters = new UserCounters { Counters = new Counters(), User = new User() };
+            counters.Counters.Dreports.Add = 1;
+            counters.Counters.Pdreports.Add = 1;
+            Session.SetCounters(counters);
+            Session.ReportLoaded = new[] { false, false, false, false, false, false, true };
+            Assert.Equal(1, counters.Counters.Dreports.Changes);
+            Assert.Equal(0, counters.Counters.Pdreports.Changes);
         }
 
         [Fact]

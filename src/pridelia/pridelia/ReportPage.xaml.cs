@@ -101,6 +101,10 @@ namespace pridelia
                             DatabaseHelper.UpdateKarbargCache(karbarg, source);
                         }
                     }
+                    else
+                    {
+                        source = setting.Value;
+                    }
                 }
                 else
                 {

@@ -4,6 +4,34 @@ namespace pridelia.Models.Users
 {
     public class Counters
     {
+        public Counters()
+        {
+            Messages = new OperationCounter();
+            Ayeh = new OperationCounter();
+            Hadis = new OperationCounter();
+            Quote = new OperationCounter();
+            Verbose = new OperationCounter();
+            Joke = new OperationCounter();
+            News = new OperationCounter();
+            Album = new OperationCounter();
+            Exams = new OperationCounter();
+            Votes = new OperationCounter();
+            Yreports = new OperationCounter();
+            Mreports = new OperationCounter();
+            Preports = new OperationCounter();
+            Dreports = new OperationCounter();
+            Pdreports = new OperationCounter();
+            Mtreports = new OperationCounter();
+            Ptreports = new OperationCounter();
+            Karbargs = new OperationCounter();
+            Noexercises = new OperationCounter();
+            Absences = new OperationCounter();
+            Latenesses = new OperationCounter();
+            Applauses = new OperationCounter();
+            Diciplinaris = new OperationCounter();
+            Outests = new OperationCounter();
+        }
+
         [JsonProperty("slogin")]
         public int Slogin { get; set; }
 

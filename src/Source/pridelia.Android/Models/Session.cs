@@ -153,7 +153,7 @@ namespace pridelia.Models.Users
                     Counters.Counters.Ptreports.Reset();
                 if (reportLoaded[5]) //Daily
                     Counters.Counters.Dreports.Reset();
-                if (reportLoaded[5]) //PDaily
+                if (reportLoaded[6]) //PDaily
                     Counters.Counters.Pdreports.Reset();
             }
         }

@@ -122,6 +122,7 @@ namespace pridelia
                     if (ch.Text == item)
                     {
                         await Navigation.PushAsync(new ReportPage(suser, null,ch));
+                        return;
                     }
                 }
             }

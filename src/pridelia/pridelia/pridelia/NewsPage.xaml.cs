@@ -58,6 +58,10 @@ namespace pridelia
                         news.Content = await httpClient.GetStringAsync(api);
                         DatabaseHelper.UpdateNewsCache(suser, news);
                     }
+                    else
+                    {
+                        news.Content = nr.Content;
+                    }
                 }
                 else
                 {
@@ -97,9 +101,9 @@ namespace pridelia
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
 
             sb.Append("<!DOCTYPE html><html>");
-            sb.Append("<head><link href='http://resource.example/PrideLia/themes_v1_15/Theme1001/FStyle.css' type='text/css' rel='stylesheet' />");
-            sb.Append("<script type='text/javascript' src='http://resource.example/Pridelia/Scripts/V2_0/angular-data.js'></script>");
-            sb.Append("<script type='text/javascript' src='http://resource.example/PrideLia/Scripts/V1_0/app_V2.min.js'></script>");
+            sb.Append("<head><link href='https://resource.example/PrideLia/themes_v1_15/Theme1001/FStyle.css' type='text/css' rel='stylesheet' />");
+            sb.Append("<script type='text/javascript' src='https://resource.example/Pridelia/Scripts/V2_0/angular-data.js'></script>");
+            sb.Append("<script type='text/javascript' src='https://resource.example/PrideLia/Scripts/V1_0/app_V2.min.js'></script>");
             sb.Append("</head>");
             sb.Append("<body ng-app='mobileApp' ng-controller='AppContentController' class='pageBody'>");
             sb.Append("<div class='bakTable'><div class='bakTable2'><div class='bakTable3'><div class='bakTable4'><div class='bakTable5'><div class='table0'><div class='pbody'><div class='table1'>");
