@@ -50,8 +50,8 @@ namespace pridelia
                     if (ErrorHandling.CheckConnectivity(albumRecord.Content == null))
                     {
                         string Url = suser.ApiUrl(API.ALBUM, albumBean.Id.ToString(), "");
-                        HttpClient meownaClient = new HttpClient();
-                        albumBean.Content = await meownaClient.GetStringAsync(Url);
+                        HttpClient httpClient = new HttpClient();
+                        albumBean.Content = await httpClient.GetStringAsync(Url);
                         DatabaseHelper.UpdateAlbumCache(suser, albumBean);
                     }
                     else

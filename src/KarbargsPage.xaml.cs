@@ -48,9 +48,9 @@ namespace pridelia
                 if (ApiHelper.NeedsServerCall(Session.KarbargsLoaded, API.KARBARGS))
                 {
                     var url = suser.ApiUrl(API.KARBARGS);
-                    HttpClient _httpClient = new HttpClient();
-                    _httpClient.DefaultRequestHeaders.Add(User.USER_TOKEN_HEADER_NAME, suser.User.Token);
-                    DatabaseHelper.UpdateKarbargsCache(await _httpClient.GetStringAsync(url));
+                    HttpClient httpClient = new HttpClient();
+                    httpClient.DefaultRequestHeaders.Add(User.USER_TOKEN_HEADER_NAME, suser.User.Token);
+                    DatabaseHelper.UpdateKarbargsCache(await httpClient.GetStringAsync(url));
                     Session.KarbargsLoaded = true;
                 }
 

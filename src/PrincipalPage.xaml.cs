@@ -51,9 +51,9 @@ namespace pridelia
                 if (ApiHelper.NeedsServerCall(Session.PrincipalLoaded[ctype], API.PRINCIPALS, ctype + ""))
                 {
                     string surl = suser.ApiUrl(API.PRINCIPALS, ctype + "");
-                    HttpClient shc = new HttpClient();
-                    shc.DefaultRequestHeaders.Add(User.USER_TOKEN_HEADER_NAME, suser.User.Token);
-                    string serializedPrincipals = await shc.GetStringAsync(surl);
+                    HttpClient client = new HttpClient();
+                    client.DefaultRequestHeaders.Add(User.USER_TOKEN_HEADER_NAME, suser.User.Token);
+                    string serializedPrincipals = await client.GetStringAsync(surl);
                     DatabaseHelper.UpdatePrincipalCache(ctype, serializedPrincipals);
                     Session.PrincipalLoaded[ctype] = true;
                 }

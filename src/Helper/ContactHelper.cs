@@ -28,7 +28,7 @@ namespace pridelia.Helper
 					{   //The address box is clickable and opens the map
 						AddressBox.GestureRecognizers.Add(new TapGestureRecognizer
 						{
-							Command = new Command( () => NavigateToBuildingAsync(suser, contact))
+							Command = new Command( () => NavigateToBuilding(suser, contact))
 						});
 					}
 
@@ -128,7 +128,7 @@ namespace pridelia.Helper
 			return st;
 		}
 
-		private static void NavigateToBuildingAsync(SchoolUser suser, Contact contact)
+		private static void NavigateToBuilding(SchoolUser suser, Contact contact)
 		{
 			Device.OpenUri(new Uri(DeviceHelper.MapUri(contact, suser.School.Name)));
 		}

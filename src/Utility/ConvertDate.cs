@@ -114,9 +114,9 @@ namespace pridelia.Utility
         public static string nextEDUYear(string currentEduYear)
         {
             int year = Convert.ToInt32(currentEduYear.Substring(0, 2));
-            int month = Convert.ToInt32(currentEduYear.Substring(2, 2));
+            int endYear = Convert.ToInt32(currentEduYear.Substring(2, 2));
 
-            return ((year + 1) % 100).ToString("00") + ((month + 1) % 100).ToString("00");
+            return ((year + 1) % 100).ToString("00") + ((endYear + 1) % 100).ToString("00");
         }
         public static string EDUStartDate()
         {

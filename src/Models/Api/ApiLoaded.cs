@@ -286,20 +286,20 @@ namespace pridelia.Models.Api
             SetCounter(LoadedPdreports, opcounter);
         }
 
-        private void UpdateCounter(OperationCounter source, OperationCounter dest)
+        private void UpdateCounter(OperationCounter dest, OperationCounter source)
         {
-            source.Add += dest.Add;
-            source.Edit += dest.Edit;
-            source.Del += dest.Del;
-            source.Refresh += dest.Refresh;
+            dest.Add += source.Add;
+            dest.Edit += source.Edit;
+            dest.Del += source.Del;
+            dest.Refresh += source.Refresh;
         }
 
-        private void SetCounter(OperationCounter source, OperationCounter dest)
+        private void SetCounter(OperationCounter dest, OperationCounter source)
         {
-            source.Add = dest.Add;
-            source.Edit = dest.Edit;
-            source.Del = dest.Del;
-            source.Refresh = dest.Refresh;
+            dest.Add = source.Add;
+            dest.Edit = source.Edit;
+            dest.Del = source.Del;
+            dest.Refresh = source.Refresh;
         }
 
         public OperationCounter LoadedToday { get; set; }
