@@ -11,6 +11,7 @@ using pridelia.Models.UserInterface;
 using pridelia.Models.Users;
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Net.Http;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -168,7 +169,7 @@ namespace pridelia
              
                 HttpResponseMessage response = await httpClient.PostAsync(url, post);
 
-                if ((int)response.StatusCode == 200)
+                if (response.StatusCode == HttpStatusCode.OK)
                 {
                     await this.DisplayAlert("", StaticData.SUCSESSFUL_MESSAGE_SUBMIT, "OK");
                     editor.Text = "";

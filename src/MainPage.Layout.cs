@@ -276,7 +276,7 @@ namespace pridelia
             contactItems.Children.Add(contacts);
             var messageForm = new StackLayout { Padding = new Thickness(10) };
             messageForm.Children.Add(new BoxView { Color = Color.Silver, HeightRequest = 1, HorizontalOptions = LayoutOptions.Fill });
-            messageForm.Children.Add(new Label { Text = "ارسال پيام", Style = null });
+            messageForm.Children.Add(new Label { Text = "ارسال پيام" });
             editor = new Editor { StyleId = "editor", Margin = new Thickness(10), MaxLength = 500, HeightRequest = 150 };
             messageForm.Children.Add(editor);
             submitMessageButton = new Button { StyleId = "submitMessageButton", Text = "ارسال", Margin = new Thickness(20) };

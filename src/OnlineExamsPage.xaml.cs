@@ -130,22 +130,22 @@ namespace pridelia
             {
                 item.Type = etype;
 
-                if (item.Status == "ACTIVE")
+                if (item.Status == OnlineExamStatus.ACTIVE.ToString())
                 {
                     item.Command = "شروع";
                     item.CommandColor = "#bce467";
                 }
-                else if (item.Status == "PASSED")
+                else if (item.Status == OnlineExamStatus.PASSED.ToString())
                 {
                     item.Command = "غيرفعال";
                     item.CommandColor = "#f4b7c0";
                 }
-                else if (item.Status == "BEEN_ANSWERED")
+                else if (item.Status == OnlineExamStatus.BEEN_ANSWERED.ToString())
                 {
                     item.Command = "مشاهده";
                     item.CommandColor = "#92c4e5";
                 }
-                else if(item.Status == "AVAILABLE_ANSWER")
+                else if(item.Status == OnlineExamStatus.AVAILABLE_ANSWER.ToString())
                 {
                     item.Command = "مشاهده";
                     item.CommandColor = "#92c4e5";

@@ -9,6 +9,7 @@ using Xamarin.Forms.Xaml;
 using pridelia.Data;
 using pridelia.Exception;
 using pridelia.Helper;
+using pridelia.Models;
 using pridelia.Models.Report;
 using pridelia.Models.Users;
 
@@ -56,11 +57,11 @@ namespace pridelia
             {
                 if (karbarg == null)
                 {
-                    if (report.Type == "MT")
+                    if (report.Type == StaticData.MTREPORTS_TYPE)
                     {
                         HeaderLabel.Text = "گزارش جامع ماهانه";
                     }
-                    else if (report.Type == "PT")
+                    else if (report.Type == StaticData.PTREPORTS_TYPE)
                     {
                         HeaderLabel.Text = "گزارش جامع دوره ای";
                     }
