@@ -152,7 +152,7 @@ namespace pridelia
                 this.suser.School.BaseUrl, this.suser.School.Url, this.suser.School.Tprefix, this.suser.User.Token, examId, this.ebean.Penalty));
             html.Append("</body>");
             html.Append("</html>");
-            return "" + html;
+            return html.ToString();
         }
     }
 }
