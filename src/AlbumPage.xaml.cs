@@ -50,7 +50,7 @@ namespace pridelia
                     if (ErrorHandling.CheckConnectivity(albumRecord.Content == null))
                     {
                         string Url = suser.ApiUrl(API.ALBUM, albumBean.Id.ToString(), "");
-                        HttpClient httpClient = new HttpClient();
+                        using HttpClient httpClient = new HttpClient();
                         albumBean.Content = await httpClient.GetStringAsync(Url);
                         DatabaseHelper.UpdateAlbumCache(suser, albumBean);
                     }

@@ -48,7 +48,7 @@ namespace pridelia
                 if (ApiHelper.NeedsServerCall(Session.KarbargsLoaded, API.KARBARGS))
                 {
                     var url = suser.ApiUrl(API.KARBARGS);
-                    HttpClient httpClient = new HttpClient();
+                    using HttpClient httpClient = new HttpClient();
                     httpClient.DefaultRequestHeaders.Add(User.USER_TOKEN_HEADER_NAME, suser.User.Token);
                     DatabaseHelper.UpdateKarbargsCache(await httpClient.GetStringAsync(url));
                     Session.KarbargsLoaded = true;

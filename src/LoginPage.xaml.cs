@@ -59,9 +59,9 @@ namespace pridelia
                 {
                     throw (new PelnerelCommonException(StaticData.ONLY_LATIN_DATA));
                 }
-                HttpClient http = new HttpClient();
+                using HttpClient http = new HttpClient();
                 string[] url = StaticData.AuthenticationUrl(code.Text, pass.Text, sid.Text).Split('?');
-                var response = await http.PostAsync(url[0], new StringContent(url[1], System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));
+                using var response = await http.PostAsync(url[0], new StringContent(url[1], System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));
                 var result = await response.EnsureSuccessStatusCode().Content.ReadAsStringAsync();
                 if(string.IsNullOrEmpty(result))
                 {

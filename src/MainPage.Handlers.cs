@@ -151,8 +151,8 @@ namespace pridelia
 
                 string url = suser.ApiUrl(API.POST_MESSAGE, "", "");
 
-                HttpClient httpClient = new HttpClient() { Timeout = new TimeSpan(0, 0, 10) };
-                var post = new MultipartFormDataContent();
+                using HttpClient httpClient = new HttpClient() { Timeout = new TimeSpan(0, 0, 10) };
+                using var post = new MultipartFormDataContent();
 
                 KeyValuePair<string, string>[] list = { 
                     new KeyValuePair<string, string>("name", suser.User.NameAndFamily ),
@@ -167,7 +167,7 @@ namespace pridelia
                     post.Add(new StringContent(kv.Value), string.Format("\"{0}\"", kv.Key));
                 }
              
-                HttpResponseMessage response = await httpClient.PostAsync(url, post);
+                using HttpResponseMessage response = await httpClient.PostAsync(url, post);
 
                 if (response.StatusCode == HttpStatusCode.OK)
                 {

@@ -65,7 +65,7 @@ namespace pridelia
 
             try
             {
-                HttpClient client = new HttpClient();
+                using HttpClient client = new HttpClient();
 
                 String[] url = StaticData.AuthenticationUrl(suser).Split('?');
 
@@ -78,7 +78,7 @@ namespace pridelia
                     throw new PelnerelCommonException(StaticData.INTERNET_CONNECTION_ERROR);
                 }
 
-                HttpResponseMessage answer = await client.PostAsync(url[0], new StringContent(url[1], System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));
+                using HttpResponseMessage answer = await client.PostAsync(url[0], new StringContent(url[1], System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));
                 response = await answer.EnsureSuccessStatusCode().Content.ReadAsStringAsync();
 
                 if (String.IsNullOrWhiteSpace(response))

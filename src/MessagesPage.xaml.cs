@@ -45,7 +45,7 @@ namespace pridelia
                   if (ApiHelper.NeedsServerCall(Session.MessagesLoaded, API.MESSAGES))
                   {
                       string callUrl = suser.ApiUrl(API.MESSAGES, "0");
-                      HttpClient client = new HttpClient();
+                      using HttpClient client = new HttpClient();
                       client.DefaultRequestHeaders.Add(User.USER_TOKEN_HEADER_NAME, suser.User.Token);
                       string json = await client.GetStringAsync(callUrl);
                       List<MessageBean> rlist = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiData<List<MessageBean>>>(json).Entity;
@@ -88,7 +88,7 @@ namespace pridelia
                   var menuItem = sender as MenuItem;
                   MessageBean message = menuItem.CommandParameter as MessageBean;
                   string callUrl = suser.ApiUrl(API.DELETE_MESSAGES, message.Id.ToString());
-                  HttpClient client = new HttpClient();
+                  using HttpClient client = new HttpClient();
                   await client.GetStringAsync(callUrl);
                   DatabaseHelper.DeleteFromMessageCache(message.Id);
                   mlist.Remove(message);

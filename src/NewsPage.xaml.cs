@@ -54,7 +54,7 @@ namespace pridelia
                     if(ErrorHandling.CheckConnectivity(nr == null || nr.Content ==null))
                     {
                         string api = suser.ApiUrl(API.NEWS, news.Id, "");
-                        HttpClient httpClient = new HttpClient();
+                        using HttpClient httpClient = new HttpClient();
                         news.Content = await httpClient.GetStringAsync(api);
                         DatabaseHelper.UpdateNewsCache(suser, news);
                     }

@@ -48,7 +48,7 @@ namespace pridelia
                 if (ApiHelper.NeedsServerCall(Session.NoExerciseLoaded, API.NO_EXERCISE, ""))
                 {
                     string url = suser.ApiUrl(API.NO_EXERCISE, "", "");
-                    HttpClient httpClient = new HttpClient();
+                    using HttpClient httpClient = new HttpClient();
                     httpClient.DefaultRequestHeaders.Add(User.USER_TOKEN_HEADER_NAME, suser.User.Token);
                     string serverResponse = await httpClient.GetStringAsync(url);
                     DatabaseHelper.UpdateNoExerciseCache(serverResponse);

@@ -56,7 +56,7 @@ namespace pridelia
                     examId = this.ebean.Id + "_";
                 }
                 string url = this.suser.ApiUrl(Models.Api.API.ONLINE_EXAM, examId, "");
-                HttpClient httpClient = new HttpClient();
+                using HttpClient httpClient = new HttpClient();
                 httpClient.DefaultRequestHeaders.Add(User.USER_TOKEN_HEADER_NAME, this.suser.User.Token);
                 string html = await httpClient.GetStringAsync(url);
                 this.browser.Source = new HtmlWebViewSource { Html = PageHtml(html, examId) };

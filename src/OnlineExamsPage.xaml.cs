@@ -59,7 +59,7 @@ namespace pridelia
                 {
                     var requestUrl = suser.ApiUrl(API.ONLINE_EXAMS, etype, "");
                     
-                    HttpClient httpClient = new HttpClient();
+                    using HttpClient httpClient = new HttpClient();
                     httpClient.DefaultRequestHeaders.Add(User.USER_TOKEN_HEADER_NAME, suser.User.Token);
 
                     var json = await httpClient.GetStringAsync(requestUrl);

@@ -90,12 +90,12 @@ namespace pridelia
                         }
                         ErrorHandling.CheckConnectivity();
                         string url = suser.ApiUrl(Models.Api.API.PASSWORD_CHANGE);
-                        HttpClient client = new HttpClient()
+                        using HttpClient client = new HttpClient()
                         {
                             Timeout = new TimeSpan(0, 0, 10)
                         };
                         client.DefaultRequestHeaders.Add(User.USER_TOKEN_HEADER_NAME, suser.User.Token);
-                        MultipartFormDataContent form = new MultipartFormDataContent();
+                        using MultipartFormDataContent form = new MultipartFormDataContent();
                         var items = new[] {
                             new KeyValuePair<string, string>("prm1", EncDec.PreEncrypt(suser.User.Password, false)),
                             new KeyValuePair<string, string>("prm2", EncDec.PreEncrypt(pass.Text)),
@@ -105,7 +105,7 @@ namespace pridelia
                             form.Add(new StringContent(keyValuePair.Value), string.Format("\"{0}\"", keyValuePair.Key));
                         }
 
-                        var response = await client.PostAsync(url, form);
+                        using var response = await client.PostAsync(url, form);
                         if (response.StatusCode == HttpStatusCode.OK)
                         {
                             suser.User.Password = pass.Text;

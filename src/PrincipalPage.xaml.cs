@@ -51,7 +51,7 @@ namespace pridelia
                 if (ApiHelper.NeedsServerCall(Session.PrincipalLoaded[ctype], API.PRINCIPALS, ctype + ""))
                 {
                     string surl = suser.ApiUrl(API.PRINCIPALS, ctype + "");
-                    HttpClient client = new HttpClient();
+                    using HttpClient client = new HttpClient();
                     client.DefaultRequestHeaders.Add(User.USER_TOKEN_HEADER_NAME, suser.User.Token);
                     string serializedPrincipals = await client.GetStringAsync(surl);
                     DatabaseHelper.UpdatePrincipalCache(ctype, serializedPrincipals);

@@ -87,7 +87,7 @@ namespace pridelia
                     {
                         string url = karbarg == null ? report.ReportUrl(user) : karbarg.ReportUrl(user);
 
-                        HttpClient httpClient = new HttpClient();
+                        using HttpClient httpClient = new HttpClient();
 
                         httpClient.DefaultRequestHeaders.Add(User.USER_TOKEN_HEADER_NAME, user.User.Token);
 

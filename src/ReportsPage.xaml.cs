@@ -51,7 +51,7 @@ namespace pridelia
                 if (ApiHelper.NeedsServerCall(Session.ReportLoaded[rindex], API.REPORTS, rtype))
                 {
                     string url = suser.ApiUrl(API.REPORTS, rtype);
-                    HttpClient client = new HttpClient();
+                    using HttpClient client = new HttpClient();
                     client.DefaultRequestHeaders.Add(User.USER_TOKEN_HEADER_NAME, suser.User.Token);
                     string result = await client.GetStringAsync(url);
                     DatabaseHelper.UpdateReportsCache(rtype, result);

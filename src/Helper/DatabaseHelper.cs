@@ -119,7 +119,7 @@ namespace pridelia.Helper
                 {
                     string url = suser.ApiUrl(API.ALBUMS, "", "");
                     //retreive albums
-                    HttpClient client = new HttpClient();
+                    using HttpClient client = new HttpClient();
                     string apiResult = await client.GetStringAsync(url);
                     YearsAlbums yearsAlbum = JsonConvert.DeserializeObject<ApiData<YearsAlbums>>(apiResult).Entity;
                     //iterate over albums

@@ -58,7 +58,8 @@ namespace Plugin.DownloadManager
                 string target = Path.Combine(folder, Path.GetFileName(new Uri(file.Url).LocalPath));
                 try
                 {
-                    byte[] data = await new HttpClient().GetByteArrayAsync(file.Url);
+                    using HttpClient client = new HttpClient();
+                    byte[] data = await client.GetByteArrayAsync(file.Url);
                     Directory.CreateDirectory(folder);
                     File.WriteAllBytes(target, data);
                     Host.Report("download: " + target);

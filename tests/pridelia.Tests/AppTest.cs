@@ -4,6 +4,8 @@ using System.IO;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Diagnostics.Metrics;
+using System.Threading;
 using Droid;
 using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json.Linq;
@@ -20,6 +22,8 @@ namespace pridelia.Tests
     {
         private readonly string home = Directory.CreateTempSubdirectory("pridelia").FullName;
         private WebApplication server;
+        private static long openConnections;
+        private static readonly MeterListener connections = CountConnections();
 
         protected Screen Screen { get; private set; } = new Screen();
 
@@ -74,13 +78,17 @@ namespace pridelia.Tests
             Session.Restart("\n");
             Screen = new Screen();
             Screen.Start();
+            AssertConnectionsClosed("start");
             return Screen.Show();
         }
 
         protected string Do(params string[] commands)
         {
             foreach (string command in commands)
+            {
                 Assert.True(Screen.Do(command), command);
+                AssertConnectionsClosed(command);
+            }
             return Screen.Show();
         }
 
@@ -88,6 +96,28 @@ namespace pridelia.Tests
         {
             Screen.Start();
             return Do("type sid 1001", "type code " + code, "type pass " + pass, "tap submitBtn");
+        }
+
+        /// <summary>Counts the server's open connections, which the app must not leave open after a job.</summary>
+        private static MeterListener CountConnections()
+        {
+            var listener = new MeterListener();
+            listener.InstrumentPublished = (instrument, meters) =>
+            {
+                if (instrument.Name == "kestrel.active_connections")
+                    meters.EnableMeasurementEvents(instrument);
+            };
+            listener.SetMeasurementEventCallback<long>((instrument, change, tags, state) => Interlocked.Add(ref openConnections, change));
+            listener.Start();
+            return listener;
+        }
+
+        /// <summary>Fails when the app left a connection to the server open after <paramref name="step"/>.</summary>
+        private static void AssertConnectionsClosed(string step)
+        {
+            for (int wait = 0; wait < 50 && Interlocked.Read(ref openConnections) > 0; wait++)
+                Thread.Sleep(20);
+            Assert.True(Interlocked.Read(ref openConnections) == 0, "connection left open after " + step);
         }
 
         public void Dispose()
