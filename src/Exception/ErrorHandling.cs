@@ -3,6 +3,7 @@ using pridelia.Models;
 using pridelia.Models.Frontpage;
 using pridelia.Models.UserInterface;
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -58,9 +59,9 @@ namespace pridelia.Exception
             if (String.IsNullOrEmpty(appInfo.MinimumVersion))
                 return;
 
-            int currentVersion = Convert.ToInt32(VersionTracking.CurrentVersion.Replace(".", ""));
-            int minVersion = Convert.ToInt32(appInfo.MinimumVersion.Replace(".", ""));
-            int recVersion = Convert.ToInt32(appInfo.RecommendedVersion.Replace(".", ""));
+            Version currentVersion = ToVersion(VersionTracking.CurrentVersion);
+            Version minVersion = ToVersion(appInfo.MinimumVersion);
+            Version recVersion = ToVersion(appInfo.RecommendedVersion);
 
             if (currentVersion < minVersion)
             {
@@ -76,6 +77,13 @@ namespace pridelia.Exception
             {
                 await page.DisplayAlert("", StaticData.UPDATE_RECOMMENDED, "OK");
             }
+        }
+
+        // each part a number of its own, missing parts 0
+        private static Version ToVersion(string version)
+        {
+            int[] parts = (version + ".0.0.0").Split('.').Take(4).Select(part => Convert.ToInt32(part)).ToArray();
+            return new Version(parts[0], parts[1], parts[2], parts[3]);
         }
     }
 }

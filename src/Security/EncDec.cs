@@ -99,7 +99,7 @@ namespace pridelia.Security
             {
                 char ch = strChars[i];
                 char pCh = pwdChars[i % pwdLen];
-                char newCh = Convert.ToChar(ch ^ pCh);
+                char newCh = Convert.ToChar(ch ^ (byte)pCh);
                 sResult.Append(newCh);
             }
             return sResult.ToString();
@@ -121,7 +121,7 @@ namespace pridelia.Security
             {
                 char ch = strChars[i];
                 char pCh = pwdChars[i % pwdLen];
-                char newCh = Convert.ToChar(ch ^ pCh);
+                char newCh = Convert.ToChar(ch ^ (byte)pCh);
                 sResult.Append(newCh);
             }
             return TextToHex(sResult.ToString());

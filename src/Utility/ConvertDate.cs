@@ -152,7 +152,7 @@ namespace pridelia.Utility
         }
         public static string adornTime(TimeSpan TS)
         {
-            return adornTime(TS.Seconds + TS.Minutes * 60 + TS.Hours * 3600);
+            return adornTime(TS.Seconds + TS.Minutes * 60 + TS.Hours * 3600 + TS.Days * 86400);
         }
         public static string dayOfWeek(string Lang)
         {

@@ -59,6 +59,11 @@ namespace pridelia.Tests
             Assert.Contains("توانا بود هر که دانا بود", Do("tap quoteicon.png"));
             Assert.Contains("رابرت کولير", Do("tap targeticon.png"));
             Assert.Contains("زنگ زود خورد", Do("tap jokeicon.png"));
+
+            StartServer(data => { data["appinfo"]["minimumVersion"] = "2.0.10"; data["appinfo"]["recommendedVersion"] = "2.10"; });
+            shown = Restart();
+            Assert.DoesNotContain(StaticData.UPDATE_REQUIRED, shown);
+            Assert.Contains(StaticData.UPDATE_RECOMMENDED, shown);
         }
 
         [Fact]

@@ -34,6 +34,7 @@ namespace pridelia.Tests
             Assert.Equal("Pass1234", EncDec.PostDecrypt(EncDec.PreEncrypt("Pass1234", true), true));
             Assert.Equal("Café ÿ", EncDec.PostDecrypt(EncDec.PreEncrypt("Café ÿ"), false));
             Assert.Equal("Café ÿ", EncDec.PostDecrypt(EncDec.PreEncrypt("Café ÿ", true), true));
+            Assert.Equal("Pass1234", EncDec.Decrypt(EncDec.Encrypt("Pass1234", "رمز1"), "رمز1"));
         }
 
         [Fact]

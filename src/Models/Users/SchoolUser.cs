@@ -33,7 +33,7 @@ namespace pridelia.Models.Users
 
         public string AuthData()
         {
-            return $"S;{{'info':{{'id':{User.Id},'name':'{User.Name}','family':'{User.Family}','scourse':'{User.Scourse}','ssemester':'{User.Ssemester}','sclass':'{User.Sclass}','image':null}}}}";
+            return $"S;{{'info':{{'id':{User.Id},'name':{JsonConvert.ToString(User.Name, '\'')},'family':{JsonConvert.ToString(User.Family, '\'')},'scourse':{JsonConvert.ToString(User.Scourse, '\'')},'ssemester':{JsonConvert.ToString(User.Ssemester, '\'')},'sclass':{JsonConvert.ToString(User.Sclass, '\'')},'image':null}}}}";
         }          
 
         public string WebsiteUrl(bool token = false)
